@@ -1,0 +1,24 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using Photon.Pun;
+using Random = UnityEngine.Random;
+
+public class AutoDestroy : MonoBehaviour
+{
+    public WarningSign warning;
+    public bool isNetworked = false;
+
+    private void Start() {
+        StartCoroutine(pasDidee());
+    }
+
+    private IEnumerator pasDidee(){
+        yield return new WaitForSeconds(3);
+        if(PhotonNetwork.IsMasterClient && warning != null){
+            PhotonNetwork.Destroy(warning.PV);
+        }else{
+            Destroy(this.gameObject);
+        }
+    }
+}
