@@ -8,9 +8,12 @@ public class IdGenerator : MonoBehaviour
 
     public static int getRandomId()
     {
-        numberList = new System.Collections.Generic.List<int>();
-        for (int i = 0; i < 10000; i++){
-            numberList.Add(i);
+        if (numberList == null)
+        {
+            numberList = new System.Collections.Generic.List<int>();
+            for (int i = 0; i < 10000; i++){
+                numberList.Add(i);
+            }
         }
         int randomIndex = Random.Range(0, numberList.Count - 1);
         int value = numberList[randomIndex];

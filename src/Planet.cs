@@ -219,17 +219,17 @@ public class Planet : MonoBehaviourPunCallbacks, IColorable, IDamageable, IHeala
         {
             case 1:
 
-                setPopulation(getRandomizedFloat(rangeRandomPopulation, popBig) * (populationMulti / 100));
+                setPopulation(getRandomizedFloat(rangeRandomPopulation, popBig) * populationMulti / 100);
 
                 currentPlanetSize = PlanetSize.Big;
                 break;
             case 2:
-                setPopulation(getRandomizedFloat(rangeRandomPopulation, popMed) * (populationMulti / 100));
+                setPopulation(getRandomizedFloat(rangeRandomPopulation, popMed) * populationMulti / 100);
 
                 currentPlanetSize = PlanetSize.Medium;
                 break;
             case 3:
-                setPopulation(getRandomizedFloat(rangeRandomPopulation, popSmall) * (populationMulti / 100));
+                setPopulation(getRandomizedFloat(rangeRandomPopulation, popSmall) * populationMulti / 100);
 
                 currentPlanetSize = PlanetSize.Small;
                 break;
@@ -387,7 +387,7 @@ public class Planet : MonoBehaviourPunCallbacks, IColorable, IDamageable, IHeala
         isHighlighted = value;
     }
 
-    public void SetSelected(bool value) /*Called when mouse button down attach to planet*/
+    public void SetSelected(bool value = true) /*Called when mouse button down attach to planet*/
     {
         reachSprite.SetActive(value);
         outline.SetActive(value);
