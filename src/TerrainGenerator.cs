@@ -16,7 +16,7 @@ public class TerrainGenerator : MonoBehaviour
 
     public Planet planetPrefab;
 
-    private static int satKills;
+    public static int satKills { get; private set; }
 
     private float minDistance = 0.8f;
     private float maxDistance = 1.5f;
