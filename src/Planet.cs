@@ -607,7 +607,7 @@ public class Planet : MonoBehaviourPunCallbacks, IColorable, IDamageable, IHeala
             ((Meteorite)entereeType).Explode();
         }
 
-        if (entereeType.type == "Plane" && isEnteringColorLogic.getColor() != playerColor)
+        if (entereeType.type == "Plane" && isEnteringColorLogic.getColor() != playerColor && entereeID.id != id)
         {
             countToIgnoreDamage++;
             //increase amount of planes needed to entering before you take dmg from enemy plane collision.

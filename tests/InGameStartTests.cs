@@ -66,7 +66,7 @@ public class InGameStartTests
         Play.Run("click Create");
         var mine = Play.Mine;
         var populations = Play.Planets.Select(p => p.population).ToList();
-        Click(mine);
+        Play.Click(mine);
         Play.Run("wait 10");
         Assert.False(mine.isSelected);
         Assert.Equal(populations, Play.Planets.Select(p => p.population));
@@ -74,7 +74,7 @@ public class InGameStartTests
 
         Play.Run("join Bob");
         Assert.Null(Game.Find("WaitingPanel"));
-        Click(mine);
+        Play.Click(mine);
         Assert.True(mine.isSelected);
         Play.Run("wait 4");
         Assert.True(mine.population > populations[System.Array.IndexOf(Play.Planets, mine)]);
@@ -122,7 +122,7 @@ public class InGameStartTests
         Play.Started("slide Players 3", "slide Population 200");
         var mine = Play.Mine;
         mine.PV.RPC("setPopulation", RpcTarget.All, 60);
-        Click(mine, "wait 0.3");
+        Play.Click(mine, "wait 0.3");
         Play.Run("click Buy", "wait 1");
         var satellite = Assert.Single(mine.allSatellites);
         var before = Play.Planets.Select(p => (p.population, p.playerColor, p.currentPlanetSize, p.id)).ToList();
@@ -132,12 +132,6 @@ public class InGameStartTests
 
         Assert.Equal(before, Play.Planets.Select(p => (p.population, p.playerColor, p.currentPlanetSize, p.id)));
         Assert.Equal(orbit, satellite.transform.position);
-    }
-
-    public static void Click(Planet planet, string hold = "wait 0")
-    {
-        var at = planet.transform.position;
-        Play.Run($"press {at.x} {at.y}", hold, "release");
     }
 
     private static string Shown(Planet planet) =>

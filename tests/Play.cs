@@ -48,9 +48,18 @@ public static class Play
         return output.ToString();
     }
 
+    /// <summary>A click on the planet; a long one with hold "wait 0.3".</summary>
+    public static string Click(Planet planet, string hold = "wait 0")
+    {
+        var at = planet.transform.position;
+        return Run($"press {at.x} {at.y}", hold, "release");
+    }
+
     public static string Shown(string path) => Game.Show().Where(l => l.StartsWith(path + " ")).FirstOrDefault();
 
     public static Planet[] Planets => UnityEngine.Object.FindObjectsByType<Planet>(FindObjectsInactive.Exclude, FindObjectsSortMode.None);
 
     public static Planet Mine => Planets.First(p => p.playerColor == OptionsSingleton.Instance.color);
+
+    public static Planet Enemy => Planets.First(p => p.playerColor != "Black" && p.playerColor != OptionsSingleton.Instance.color);
 }

@@ -213,8 +213,6 @@ namespace UnityEngine
 
         public Transform transform => gameObject.transform;
 
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
-
         public T GetComponent<T>() => gameObject.GetComponent<T>();
 
         public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
@@ -238,7 +236,7 @@ namespace UnityEngine
     public class Transform : Component
     {
         internal readonly List<Transform> children = new List<Transform>();
-        public Vector3 localPosition;
+        internal Vector3 localPosition;
         public Quaternion rotation = Quaternion.identity;
         public Vector3 localScale = new Vector3(1, 1, 1);
 
