@@ -7,6 +7,7 @@ using Photon.Pun;
 public class Meteorite : MonoBehaviour, IDamageable, ITypable, IColorable, IIdeable, IPunInstantiateMagicCallback
 {
     public static Vector2 direct =Vector2.down;
+    private Vector2 heading = direct;
     public float multi = 1;
     private int randomRotateSpeed;
     public Sprite[] allSkins;
@@ -43,7 +44,7 @@ public class Meteorite : MonoBehaviour, IDamageable, ITypable, IColorable, IIdea
     public void SetParamaters(int rotateSpeed, int rotateDirection, Vector2 direction, float scale, int idSkin, float speed, int population){
         randomRotateSpeed = rotateSpeed;
         this.direction = rotateDirection;
-        Meteorite.direct = direction;
+        heading = direction;
         this.scale = scale;
         randomSkin = idSkin;
         randomSpeed = speed;
@@ -61,7 +62,7 @@ public class Meteorite : MonoBehaviour, IDamageable, ITypable, IColorable, IIdea
     }
 
     private void FixedUpdate() {
-        this.gameObject.GetComponent<Rigidbody2D>().AddForce(direct * randomSpeed * 0.3f * (3-scale) * Time.deltaTime);
+        this.gameObject.GetComponent<Rigidbody2D>().AddForce(heading * randomSpeed * 0.3f * (3-scale) * Time.deltaTime);
         if (direction == 1){
             transform.Rotate(Vector3.forward * randomRotateSpeed * Time.deltaTime);
         }
@@ -72,7 +73,7 @@ public class Meteorite : MonoBehaviour, IDamageable, ITypable, IColorable, IIdea
 
     private void Update() {
         coor = this.transform.position;
-        if (this.transform.position.x < -26 || this.transform.position.x > 26 || this.transform.position.y < -26 || this.transform.position.y > 26)
+        if (PhotonNetwork.IsMasterClient && (this.transform.position.x < -26 || this.transform.position.x > 26 || this.transform.position.y < -26 || this.transform.position.y > 26))
         {
             PhotonNetwork.Destroy(this.gameObject);
         }

@@ -18,7 +18,7 @@ public class Plane : MonoBehaviour,IColorable, IDamageable, IIdeable, ITypable
     public string type { get; set; }
     private string color;
     
-    public int population { get; set; }
+    public int population { get; set; } = 1;
     
     //raycast
     int layerPlanet = 1<<9;
@@ -53,7 +53,6 @@ public class Plane : MonoBehaviour,IColorable, IDamageable, IIdeable, ITypable
     private void Start()
     {
         Vector2 updatedDestination = Vector2.Lerp(this.transform.position, destination, 0.4f);
-        population = 1;
         this.type = "Plane";
     }
 
@@ -295,9 +294,9 @@ public class Plane : MonoBehaviour,IColorable, IDamageable, IIdeable, ITypable
     /// </summary>
     public void takeDamage(string nameColor, int count)
     {
-        Instantiate(particle, transform.position, Quaternion.identity);
+        var explosion = Instantiate(particle, transform.position, Quaternion.identity);
 
-        var m = particle.main;
+        var m = explosion.main;
         m.startColor = this.gameObject.GetComponent<SpriteRenderer>().color ;
         population -= count;
         if (population <= 0)

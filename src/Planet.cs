@@ -136,9 +136,9 @@ public class Planet : MonoBehaviourPunCallbacks, IColorable, IDamageable, IHeala
     }
 
     [PunRPC]
-    private void UpdateSize(PlanetSize size)
+    private void UpdateSize(int size)
     {
-        currentPlanetSize = size;
+        currentPlanetSize = (PlanetSize)size;
     }
 
     [PunRPC]
@@ -182,14 +182,14 @@ public class Planet : MonoBehaviourPunCallbacks, IColorable, IDamageable, IHeala
         {
             PV.RPC(nameof(UpdatePopulation), RpcTarget.All, population);
             PV.RPC(nameof(changeColor), RpcTarget.All, playerColor);
-            PV.RPC(nameof(UpdateSize), RpcTarget.All, currentPlanetSize);
+            PV.RPC(nameof(UpdateSize), RpcTarget.All, (int)currentPlanetSize);
             PV.RPC(nameof(UpdateId), RpcTarget.All, id);
         }
     }
 
     private void Start()
     {
-        WaitingPlayers.GameStarted += () => startGame = true;
+        WaitingPlayers.GameStarted += OnGameStarted;
 
         type = "Planet";
 
@@ -239,6 +239,16 @@ public class Planet : MonoBehaviourPunCallbacks, IColorable, IDamageable, IHeala
         regenBigCurrent = regenBigPermanent;
         regenMediumCurrent = regenMediumPermanent;
         regenSmallCurrent = regenSmallPermanent;
+    }
+
+    private void OnGameStarted()
+    {
+        startGame = true;
+    }
+
+    private void OnDestroy()
+    {
+        WaitingPlayers.GameStarted -= OnGameStarted;
     }
 
     private void CheckForNice()
@@ -347,7 +357,7 @@ public class Planet : MonoBehaviourPunCallbacks, IColorable, IDamageable, IHeala
                     PV.RPC("setPopulation", RpcTarget.All, population + 1);
                 }
 
-                if (elapsedTime >= regenBigCurrent && PhotonNetwork.IsMasterClient && population > 120)
+                if (elapsedTime >= regenMediumCurrent && PhotonNetwork.IsMasterClient && population > 120)
                 {
                     PV.RPC("setPopulation", RpcTarget.All, population - 2);
                     elapsedTime = 0;
@@ -364,7 +374,7 @@ public class Planet : MonoBehaviourPunCallbacks, IColorable, IDamageable, IHeala
                     PV.RPC("setPopulation", RpcTarget.All, population + 1);
                 }
 
-                if (elapsedTime >= regenBigCurrent && PhotonNetwork.IsMasterClient && population > 90)
+                if (elapsedTime >= regenSmallCurrent && PhotonNetwork.IsMasterClient && population > 90)
                 {
                     PV.RPC("setPopulation", RpcTarget.All, population - 2);
                     elapsedTime = 0;

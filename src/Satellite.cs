@@ -49,12 +49,12 @@ public class Satellite : MonoBehaviourPunCallbacks, IPunInstantiateMagicCallback
     }
 
     [PunRPC]
-    private void UpdateAll(string colorString, Vector2 position, Planet.PlanetSize size, Vector3 scale,
+    private void UpdateAll(string colorString, Vector2 position, int size, Vector3 scale,
         Vector3 pos)
     {
         this.colorString = colorString;
         this.positionToRotateAround = position;
-        this.sizePlanet = size;
+        this.sizePlanet = (Planet.PlanetSize)size;
 
         transform.localScale = scale;
         transform.position = pos;
@@ -84,7 +84,7 @@ public class Satellite : MonoBehaviourPunCallbacks, IPunInstantiateMagicCallback
         PV.RPC(nameof(UpdateAll), RpcTarget.All,
             colorString,
             positionToRotateAround,
-            sizePlanet,
+            (int)sizePlanet,
             transform.localScale,
             transform.position
         );

@@ -39,22 +39,32 @@ public class SelectSystem : MonoBehaviour
         if (Photon.Pun.PhotonNetwork.IsMasterClient)
         {
             // Master client generate the terrain
-            TerrainGenerator.OnGenerated += () =>
-             {
-                 allPlanets = FindObjectsByType<Planet>(FindObjectsInactive.Exclude, FindObjectsSortMode.None).ToList();
-             };
+            TerrainGenerator.OnGenerated += OnGenerated;
 
         }
         else
         {
             // Other clients need the planet to as they get instantiated
-            Planet.OnInstantiated += (planet) =>
-            {
-                allPlanets.Add(planet);
-            };
+            Planet.OnInstantiated += OnInstantiated;
         }
 
 
+    }
+
+    private void OnGenerated()
+    {
+        allPlanets = FindObjectsByType<Planet>(FindObjectsInactive.Exclude, FindObjectsSortMode.None).ToList();
+    }
+
+    private void OnInstantiated(Planet planet)
+    {
+        allPlanets.Add(planet);
+    }
+
+    private void OnDestroy()
+    {
+        TerrainGenerator.OnGenerated -= OnGenerated;
+        Planet.OnInstantiated -= OnInstantiated;
     }
 
     void DrawDragBox()

@@ -139,7 +139,8 @@ public class SwarmManager : Photon.Pun.MonoBehaviourPunCallbacks
 
         Debug.Log("Direct : " + direct);
 
-        for (int i = 0; i < Random.Range(numberOfMeteorite - 10, numberOfMeteorite + 10); i++)
+        int count = Random.Range(numberOfMeteorite - 10, numberOfMeteorite + 10);
+        for (int i = 0; i < count; i++)
         {
             int size = Random.Range(40, 150);
             int isPopping = Random.Range(0, 2);

@@ -112,7 +112,9 @@ public class InGameStartTests
         Play.Run("wait 0.1");
         Assert.InRange(mine.population, 398, 400);
         var capped = mine.population;
-        Play.Run("wait 2.05");
+        Play.Run("wait " + (every - 0.1));
+        Assert.Equal(capped, mine.population);
+        Play.Run("wait 0.15");
         Assert.Equal(capped - 2, mine.population);
     }
 
@@ -123,13 +125,18 @@ public class InGameStartTests
         var mine = Play.Mine;
         mine.PV.RPC("setPopulation", RpcTarget.All, 60);
         Play.Click(mine, "wait 0.3");
-        Play.Run("click Buy", "wait 1");
+        Play.Run("click Buy", "wait 1", "leave Other2");
         var satellite = Assert.Single(mine.allSatellites);
         var before = Play.Planets.Select(p => (p.population, p.playerColor, p.currentPlanetSize, p.id)).ToList();
         var orbit = satellite.transform.position;
 
-        Play.Run("join Late");
+        var errors = new System.IO.StringWriter();
+        var console = System.Console.Error;
+        System.Console.SetError(errors);
+        Assert.True(PhotonNetwork.OtherPlayerEnters("Late"));
+        System.Console.SetError(console);
 
+        Assert.Equal("", errors.ToString());
         Assert.Equal(before, Play.Planets.Select(p => (p.population, p.playerColor, p.currentPlanetSize, p.id)));
         Assert.Equal(orbit, satellite.transform.position);
     }

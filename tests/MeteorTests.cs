@@ -78,7 +78,17 @@ public class MeteorTests
         Assert.NotNull(Game.Find("Explosion(Clone)"));
     }
 
-    private static Meteorite Launch(Vector2 at, int population) =>
-        PhotonNetwork.InstantiateSceneObject("Meteorite", at, Quaternion.identity, 0, new object[] { 50, 1, Vector2.down, 1.5f, 0, 40f, population })
+    [Fact]
+    public void EachMeteoriteKeepsItsDirection()
+    {
+        Play.Started();
+        var down = Launch(new Vector2(0, -10), 3);
+        var up = Launch(new Vector2(0, 10), 3, Vector2.up);
+        Play.Run("wait 1");
+        Assert.True(down.transform.position.y < -10 && up.transform.position.y > 10);
+    }
+
+    private static Meteorite Launch(Vector2 at, int population, Vector2? direction = null) =>
+        PhotonNetwork.InstantiateSceneObject("Meteorite", at, Quaternion.identity, 0, new object[] { 50, 1, direction ?? Vector2.down, 1.5f, 0, 40f, population })
             .GetComponent<Meteorite>();
 }

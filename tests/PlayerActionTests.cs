@@ -54,6 +54,11 @@ public class PlayerActionTests
         Assert.Equal(mine.playerColor, target.playerColor);
         Assert.InRange(target.population, 23, 27);
         Assert.Empty(GameObject.FindGameObjectsWithTag("Plane"));
+
+        var plane = Object.Instantiate(mine.plane, mine.transform);
+        plane.SetParameters(mine.id, mine.playerColor, true, target.transform.position, 3);
+        Play.Run("wait 0.1");
+        Assert.Equal(3, plane.population);
     }
 
     [Fact]

@@ -92,9 +92,17 @@ namespace Photon.Pun
     {
         public object[] InstantiationData;
 
-        /// <summary>Runs the [PunRPC] method of that name on this object's scripts at once.</summary>
+        /// <summary>The argument types that Photon's serializer sends.</summary>
+        private static readonly Type[] Serializable = { typeof(bool), typeof(byte), typeof(short), typeof(int), typeof(long), typeof(float), typeof(double), typeof(string), typeof(Vector2), typeof(Vector3), typeof(Quaternion) };
+
+        /// <summary>Runs the [PunRPC] method of that name on this object's scripts at once; an argument that Photon cannot serialize throws.</summary>
         public void RPC(string methodName, RpcTarget target, params object[] parameters)
         {
+            var unsent = parameters.FirstOrDefault(p => p != null && !Serializable.Contains(p.GetType()));
+            if (unsent != null)
+            {
+                throw new ArgumentException("cannot serialize(): " + unsent.GetType());
+            }
             foreach (var script in gameObject.components.OfType<MonoBehaviour>())
             {
                 var method = script.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
