@@ -24,7 +24,7 @@ public class Planet : MonoBehaviourPunCallbacks, IColorable, IDamageable, IHeala
 
     // client sided variables that help with the prefabs and planet generation
     private int slowDownBotPlanetPopulationRegen = 10;
-    private bool fjfjjj = true;
+    private bool isSettingUp = true;
 
     private List<float> scales = new List<float>() { 0.3f, 0.24f, 0.17f };
 
@@ -120,10 +120,10 @@ public class Planet : MonoBehaviourPunCallbacks, IColorable, IDamageable, IHeala
         var neighbors = new List<Transform>();
         foreach (var neighbor in Physics2D.OverlapCircleAll(gameObject.transform.position, 1.52f))
         {
-            var ee = neighbor.GetComponentInParent<Planet>();
-            if (ee != null && !ee.Equals(GetComponent<Planet>()))
+            var planet = neighbor.GetComponentInParent<Planet>();
+            if (planet != null && !planet.Equals(GetComponent<Planet>()))
             {
-                neighbors.Add(ee.transform);
+                neighbors.Add(planet.transform);
             }
         }
 
@@ -172,7 +172,7 @@ public class Planet : MonoBehaviourPunCallbacks, IColorable, IDamageable, IHeala
     private IEnumerator Delay()
     {
         yield return new WaitForSeconds(0.5f);
-        fjfjjj = false;
+        isSettingUp = false;
     }
 
     public override void OnPlayerEnteredRoom(Player newPlayer)
@@ -206,9 +206,9 @@ public class Planet : MonoBehaviourPunCallbacks, IColorable, IDamageable, IHeala
 
         if (isSpecial)
         {
-            popBig = (int)popBig * extraPopulationForSpecialPlanets;
-            popMed = (int)popMed * extraPopulationForSpecialPlanets;
-            popSmall = (int)popSmall * extraPopulationForSpecialPlanets;
+            popBig = popBig * extraPopulationForSpecialPlanets;
+            popMed = popMed * extraPopulationForSpecialPlanets;
+            popSmall = popSmall * extraPopulationForSpecialPlanets;
         }
 
         scale = Random.Range(1, 4);
@@ -258,7 +258,7 @@ public class Planet : MonoBehaviourPunCallbacks, IColorable, IDamageable, IHeala
 
     private void Update()
     {
-        if (!startGame && !fjfjjj)
+        if (!startGame && !isSettingUp)
         {
             return;
         }
@@ -482,7 +482,7 @@ public class Planet : MonoBehaviourPunCallbacks, IColorable, IDamageable, IHeala
     }
 
     [PunRPC]
-    public void SpawnPlaness(bool isLeader, Vector2 dest, string color)
+    public void SpawnPlane(bool isLeader, Vector2 dest, string color)
     {
         var plane = Instantiate(this.plane, gameObject.transform);
         plane.transform.position = plane.transform.position + Random.insideUnitSphere / 4f;
@@ -504,7 +504,7 @@ public class Planet : MonoBehaviourPunCallbacks, IColorable, IDamageable, IHeala
 
     public void SpawnPlanes(Transform dest, float perc, string color = "")
     {
-        var toRemoveAmount = (int)(((float)population / 100f) * perc);
+        var toRemoveAmount = (int)((population / 100f) * perc);
         color = color == "" ? playerColor : color;
         for (var i = 0; i < toRemoveAmount; i++)
         {
@@ -512,11 +512,11 @@ public class Planet : MonoBehaviourPunCallbacks, IColorable, IDamageable, IHeala
 
             if (i == 0)
             {
-                PV.RPC("SpawnPlaness", RpcTarget.All, true, (Vector2)dest.position, color);
+                PV.RPC("SpawnPlane", RpcTarget.All, true, (Vector2)dest.position, color);
             }
             else
             {
-                PV.RPC("SpawnPlaness", RpcTarget.All, false, Vector2.zero, color);
+                PV.RPC("SpawnPlane", RpcTarget.All, false, Vector2.zero, color);
             }
         }
     }
@@ -564,7 +564,7 @@ public class Planet : MonoBehaviourPunCallbacks, IColorable, IDamageable, IHeala
      * What happens when THIS object enters THAT object
      * all the collider stuff happens in here
      */
-    public void OnEntered(ITypable objectp, IColorable entitp, IDamageable entityp, IIdeable entitybp)
+    public void OnEntered(ITypable typable, IColorable colorable, IDamageable damageable, IIdeable ideable)
     {
         if (!PhotonNetwork.IsMasterClient)
         {
@@ -573,33 +573,28 @@ public class Planet : MonoBehaviourPunCallbacks, IColorable, IDamageable, IHeala
 
         // receive all objects that entered something                    
 
-        var entereeType = objectp;
-        var isEnteringColorLogic = entitp;
-        var currentDamageableLogic = entityp;
-        var entereeID = entitybp;
-
-        if (isEnteringColorLogic.getColor() == playerColor && entereeID.id != id && entereeType.type == "Plane")
+        if (colorable.getColor() == playerColor && ideable.id != id && typable.type == "Plane")
         {
             PV.RPC(
                 nameof(setPopulation),
                 RpcTarget.All,
-                population + currentDamageableLogic.population
+                population + damageable.population
             );
             return;
         }
 
-        if (entereeType.type == "Meteorite")
+        if (typable.type == "Meteorite")
         {
             if (playerColor == "Black")
             {
-                PV.RPC(nameof(setPopulation), RpcTarget.All, population + currentDamageableLogic.population);
+                PV.RPC(nameof(setPopulation), RpcTarget.All, population + damageable.population);
             }
 
             if (playerColor != "Black")
             {
-                if (currentDamageableLogic.population >= population)
+                if (damageable.population >= population)
                 {
-                    var newPop = currentDamageableLogic.population - population;
+                    var newPop = damageable.population - population;
                     PV.RPC(nameof(changeColor), RpcTarget.All, "Black");
                     PV.RPC(nameof(setPopulation), RpcTarget.All, newPop);
                 }
@@ -608,16 +603,16 @@ public class Planet : MonoBehaviourPunCallbacks, IColorable, IDamageable, IHeala
                     PV.RPC(
                         nameof(setPopulation),
                         RpcTarget.All,
-                        population - currentDamageableLogic.population
+                        population - damageable.population
                     );
                 }
             }
 
             // For visual and sound effects when collide
-            ((Meteorite)entereeType).Explode();
+            ((Meteorite)typable).Explode();
         }
 
-        if (entereeType.type == "Plane" && isEnteringColorLogic.getColor() != playerColor && entereeID.id != id)
+        if (typable.type == "Plane" && colorable.getColor() != playerColor && ideable.id != id)
         {
             countToIgnoreDamage++;
             //increase amount of planes needed to entering before you take dmg from enemy plane collision.
@@ -631,17 +626,17 @@ public class Planet : MonoBehaviourPunCallbacks, IColorable, IDamageable, IHeala
             }
         }
 
-        if (entereeType.type == "Plane" && isEnteringColorLogic.getColor() == playerColor && entereeID.id != id)
+        if (typable.type == "Plane" && colorable.getColor() == playerColor && ideable.id != id)
         {
             PV.RPC(nameof(setPopulation), RpcTarget.All, population + 1);
         }
 
-        if (population == 0 && entereeType.type == "Plane" && entereeID.id != id)
+        if (population == 0 && typable.type == "Plane" && ideable.id != id)
         {
             PV.RPC(
                 nameof(changeColor),
                 RpcTarget.All,
-                isEnteringColorLogic.getColor()
+                colorable.getColor()
             );
 
             var customOptions = particle.main;
