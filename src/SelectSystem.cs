@@ -12,9 +12,9 @@ public class SelectSystem : MonoBehaviour
     public float boxLeft;
     public GUIStyle mouseDragSkin;
     public SpriteRenderer imageSelect;
-    Vector2 endWorldSelection = Vector2.zero;
+    Vector2 startWorldSelection = Vector2.zero;
     Color color = new Color(0, 0, 0);
-    Planet lastPlanet, currentPlanet, temp;
+    Planet lastPlanet, currentPlanet, targetPlanet;
     public TextMeshPro infoText;
     public Button giftButton;
     public GameObject panel, panelSatellite, waitingForPlayer;
@@ -24,10 +24,10 @@ public class SelectSystem : MonoBehaviour
     float timePassed, totalTimePassed, timeLongClick = .19f;
     public Material[] allColors;
 
-    Vector2 startWordSelection;
+    Vector2 endWorldSelection;
     List<Planet> selectedPlanets;
     bool clickSelect;
-    int ccount = 0;
+    int dragFrames = 0;
 
 
 
@@ -69,8 +69,8 @@ public class SelectSystem : MonoBehaviour
 
     void DrawDragBox()
     {
-        boxWidth = Camera.main.WorldToScreenPoint(endWorldSelection).x - Camera.main.WorldToScreenPoint(startWordSelection).x;
-        boxHeight = Camera.main.WorldToScreenPoint(endWorldSelection).y - Camera.main.WorldToScreenPoint(startWordSelection).y;
+        boxWidth = Camera.main.WorldToScreenPoint(startWorldSelection).x - Camera.main.WorldToScreenPoint(endWorldSelection).x;
+        boxHeight = Camera.main.WorldToScreenPoint(startWorldSelection).y - Camera.main.WorldToScreenPoint(endWorldSelection).y;
         boxLeft = Input.mousePosition.x;
         boxTop = Screen.height - Input.mousePosition.y - boxHeight;
     }
@@ -89,7 +89,7 @@ public class SelectSystem : MonoBehaviour
         GUI.color = color;
 
         // Selection box
-        if (endWorldSelection != startWordSelection)
+        if (startWorldSelection != endWorldSelection)
         {
             GUI.Box(new Rect(boxLeft, boxTop, boxWidth, boxHeight), "", mouseDragSkin);
         }
@@ -101,28 +101,28 @@ public class SelectSystem : MonoBehaviour
     {
         float minX = 0, maxX = 0, minY = 0, maxY = 0;
 
-        if (startWordSelection.x < endWorldSelection.x)
+        if (endWorldSelection.x < startWorldSelection.x)
         {
-            minX = startWordSelection.x;
+            minX = endWorldSelection.x;
+            maxX = startWorldSelection.x;
+        }
+
+        if (startWorldSelection.x < endWorldSelection.x)
+        {
+            minX = startWorldSelection.x;
             maxX = endWorldSelection.x;
         }
 
-        if (endWorldSelection.x < startWordSelection.x)
-        {
-            minX = endWorldSelection.x;
-            maxX = startWordSelection.x;
-        }
-
-        if (startWordSelection.y < endWorldSelection.y)
-        {
-            minY = startWordSelection.y;
-            maxY = endWorldSelection.y;
-        }
-
-        if (endWorldSelection.y < startWordSelection.y)
+        if (endWorldSelection.y < startWorldSelection.y)
         {
             minY = endWorldSelection.y;
-            maxY = startWordSelection.y;
+            maxY = startWorldSelection.y;
+        }
+
+        if (startWorldSelection.y < endWorldSelection.y)
+        {
+            minY = startWorldSelection.y;
+            maxY = endWorldSelection.y;
         }
 
         foreach (Planet planet in allPlanets)
@@ -155,10 +155,10 @@ public class SelectSystem : MonoBehaviour
 
     void Update()
     {
-        ccount--;
-        if (ccount < 0)
+        dragFrames--;
+        if (dragFrames < 0)
         {
-            ccount = 0;
+            dragFrames = 0;
         }
 
         if (waitingForPlayer != null && waitingForPlayer.activeInHierarchy)
@@ -168,9 +168,9 @@ public class SelectSystem : MonoBehaviour
 
         if (Input.GetMouseButtonDown(0))
         {
-            endWorldSelection = new Vector2(Camera.main.ScreenToWorldPoint(Input.mousePosition).x, Camera.main.ScreenToWorldPoint(Input.mousePosition).y);
+            startWorldSelection = new Vector2(Camera.main.ScreenToWorldPoint(Input.mousePosition).x, Camera.main.ScreenToWorldPoint(Input.mousePosition).y);
 
-            if (!Physics2D.Raycast(endWorldSelection, Vector2.zero, 0)) // If nothing is touched
+            if (!Physics2D.Raycast(startWorldSelection, Vector2.zero, 0)) // If nothing is touched
             {
                 if (!panel.activeInHierarchy && !panelSatellite.activeInHierarchy)
                 {
@@ -181,10 +181,10 @@ public class SelectSystem : MonoBehaviour
 
         if (Input.GetMouseButton(0))
         {
-            startWordSelection = new Vector2(Camera.main.ScreenToWorldPoint(Input.mousePosition).x, Camera.main.ScreenToWorldPoint(Input.mousePosition).y);
+            endWorldSelection = new Vector2(Camera.main.ScreenToWorldPoint(Input.mousePosition).x, Camera.main.ScreenToWorldPoint(Input.mousePosition).y);
 
 
-            if (startWordSelection != endWorldSelection)
+            if (endWorldSelection != startWorldSelection)
             {
 
                 DrawDragBox();
@@ -196,7 +196,7 @@ public class SelectSystem : MonoBehaviour
                     clickSelect = true;
                 }
 
-                ccount = 2;
+                dragFrames = 2;
                 return;
             }
             else
@@ -233,9 +233,9 @@ public class SelectSystem : MonoBehaviour
 
         if (Input.GetMouseButtonUp(0))
         {
-            if (ccount == 0 || endWorldSelection == startWordSelection)
+            if (dragFrames == 0 || startWorldSelection == endWorldSelection)
             {
-                if (selectedPlanets.Count > 0 || endWorldSelection == startWordSelection)
+                if (selectedPlanets.Count > 0 || startWorldSelection == endWorldSelection)
                 {
                     if (!panel.activeInHierarchy && !panelSatellite.activeInHierarchy)
                     {
@@ -243,8 +243,8 @@ public class SelectSystem : MonoBehaviour
                     }
                 }
             }
-            startWordSelection = Vector2.zero;
             endWorldSelection = Vector2.zero;
+            startWorldSelection = Vector2.zero;
         }
 
     }
@@ -266,24 +266,21 @@ public class SelectSystem : MonoBehaviour
         if (currentPlanet != null && selectedPlanets.Count == 0) // Continuous for single planet
         {
             currentPlanet.isContinuous = true;
-            currentPlanet.destination = temp.transform.position;
-            newText(string.Format("Continuous set for 1 planet."));
+            currentPlanet.destination = targetPlanet.transform.position;
+            newText("Continuous set for 1 planet.");
         }
         if (selectedPlanets.Count >= 1) // Continuous for multiple planet
         {
-            List<Planet> refSelectedPlanets = selectedPlanets;
-            Planet refTemp = temp;
-
-            foreach (var item in refSelectedPlanets)
+            foreach (var item in selectedPlanets)
             {
                 item.isContinuous = false;
-                if (item.transform != refTemp.transform)
+                if (item.transform != targetPlanet.transform)
                 {
                     item.isContinuous = true;
-                    item.destination = refTemp.transform.position;
+                    item.destination = targetPlanet.transform.position;
                 }
             }
-            newText(string.Format("Continuous set for " + refSelectedPlanets.Count + " planets."));
+            newText("Continuous set for " + selectedPlanets.Count + " planets.");
         }
 
         OnClickClose();
@@ -291,36 +288,36 @@ public class SelectSystem : MonoBehaviour
 
     public void OnClickNotAll()
     {
-        Attack(currentPlanet, temp, 20f);
+        Attack(currentPlanet, targetPlanet, 20f);
         
     }
 
     public void OnClickAll()
     {
-        Attack(currentPlanet, temp, 100f);
+        Attack(currentPlanet, targetPlanet, 100f);
     }
 
 
 
     public void OnClickGift()
     {
-        Attack(currentPlanet, temp, 40, true);
+        Attack(currentPlanet, targetPlanet, 40, true);
     }
 
 
-    void Attack(Planet a, Planet b, float perc, bool gift = false)
+    void Attack(Planet source, Planet target, float perc, bool gift = false)
     {
         int total = 0;
         if (selectedPlanets.Count != 0) //If there is selected planet
         {
             foreach (var item in selectedPlanets)
             {
-                if (item.transform != b.transform)
+                if (item.transform != target.transform)
                 {
                     if (gift)
-                        item.SpawnPlanes(b.transform, perc, b.playerColor);
+                        item.SpawnPlanes(target.transform, perc, target.playerColor);
                     else
-                        item.SpawnPlanes(b.transform, perc, "");
+                        item.SpawnPlanes(target.transform, perc, "");
                 }
                 if (item.isContinuous)
                     total++;
@@ -328,14 +325,14 @@ public class SelectSystem : MonoBehaviour
                 item.isContinuous = false;
             }
             if (total != 0)
-                newText(string.Format("Continuous reset for " + total + " planets."));
+                newText("Continuous reset for " + total + " planets.");
         }
         else
         {
             if (gift)
-                a.SpawnPlanes(b.transform, perc, b.playerColor);
+                source.SpawnPlanes(target.transform, perc, target.playerColor);
             else
-                a.SpawnPlanes(b.transform, perc, "");
+                source.SpawnPlanes(target.transform, perc, "");
         }
 
 
@@ -345,21 +342,21 @@ public class SelectSystem : MonoBehaviour
 
     public void OnClickSpawnSatellite()
     {
-        if (temp.population >= priceFirstSatellite && temp.allSatellites.Count == 0)
+        if (targetPlanet.population >= priceFirstSatellite && targetPlanet.allSatellites.Count == 0)
         {
-            temp.SpawnSatelite();
-            temp.removePopulation(priceFirstSatellite);
+            targetPlanet.SpawnSatelite();
+            targetPlanet.removePopulation(priceFirstSatellite);
 
         }
-        else if (temp.population >= priceSecondSatellite && temp.allSatellites.Count == 1)
+        else if (targetPlanet.population >= priceSecondSatellite && targetPlanet.allSatellites.Count == 1)
         {
-            temp.SpawnSatelite();
-            temp.removePopulation(priceSecondSatellite);
+            targetPlanet.SpawnSatelite();
+            targetPlanet.removePopulation(priceSecondSatellite);
         }
-        else if (temp.population >= priceThirdSatellite && temp.allSatellites.Count == 2)
+        else if (targetPlanet.population >= priceThirdSatellite && targetPlanet.allSatellites.Count == 2)
         {
-            temp.SpawnSatelite();
-            temp.removePopulation(priceThirdSatellite);
+            targetPlanet.SpawnSatelite();
+            targetPlanet.removePopulation(priceThirdSatellite);
         }
         OnClickClose();
     }
@@ -384,24 +381,24 @@ public class SelectSystem : MonoBehaviour
             return;
         }
 
-        temp = hitInfo.transform.gameObject.GetComponentInParent<Planet>();
-        giftButton.interactable = temp.isPlayer;
+        targetPlanet = hitInfo.transform.gameObject.GetComponentInParent<Planet>();
+        giftButton.interactable = targetPlanet.isPlayer;
 
         if (currentPlanet != null || selectedPlanets.Count >= 1)
         {
-            if (temp != currentPlanet)
+            if (targetPlanet != currentPlanet)
             {
                 panel.SetActive(true);
                 return;
             }
         }
-        if (temp.playerColor.Contains(OptionsSingleton.Instance.color))
+        if (targetPlanet.playerColor.Contains(OptionsSingleton.Instance.color))
         {
             timePassed = 0;
             panelSatellite.SetActive(true);
-            if (temp.allSatellites.Count == 0)
+            if (targetPlanet.allSatellites.Count == 0)
             {
-                if (temp.population < priceFirstSatellite)
+                if (targetPlanet.population < priceFirstSatellite)
                 {
                     buttonBuySatellites.text = "Need " + priceFirstSatellite  + " for first satellite";
                     satelliteButton.interactable = false;
@@ -413,9 +410,9 @@ public class SelectSystem : MonoBehaviour
 
                 }
             }
-            if (temp.allSatellites.Count == 1)
+            if (targetPlanet.allSatellites.Count == 1)
             {
-                if (temp.population < priceSecondSatellite)
+                if (targetPlanet.population < priceSecondSatellite)
                 {
                     buttonBuySatellites.text = "Need " + priceSecondSatellite + " for second satellite";
                     satelliteButton.interactable = false;
@@ -427,9 +424,9 @@ public class SelectSystem : MonoBehaviour
 
                 }
             }
-            if (temp.allSatellites.Count == 2)
+            if (targetPlanet.allSatellites.Count == 2)
             {
-                if (temp.population < priceThirdSatellite)
+                if (targetPlanet.population < priceThirdSatellite)
                 {
                     buttonBuySatellites.text = "Need " + priceThirdSatellite + " for third satellite";
                     satelliteButton.interactable = false;
@@ -440,7 +437,7 @@ public class SelectSystem : MonoBehaviour
                     satelliteButton.interactable = true;
                 }
             }
-            if (temp.allSatellites.Count == 3)
+            if (targetPlanet.allSatellites.Count == 3)
             {
                 buttonBuySatellites.text = "Can't launch more satellite";
 
