@@ -30,7 +30,7 @@ public class Plane : MonoBehaviour,IColorable, IDamageable, IIdeable, ITypable
     /// Index of the current waypoint in path. It starts at 1, so the first entry of the route is
     /// never steered to.
     /// </summary>
-    int planet = 1;
+    int waypoint = 1;
     
     public PhotonView PV ;
     
@@ -52,7 +52,6 @@ public class Plane : MonoBehaviour,IColorable, IDamageable, IIdeable, ITypable
     
     private void Start()
     {
-        Vector2 updatedDestination = Vector2.Lerp(this.transform.position, destination, 0.4f);
         this.type = "Plane";
     }
 
@@ -86,10 +85,10 @@ public class Plane : MonoBehaviour,IColorable, IDamageable, IIdeable, ITypable
     /// Followers need a leader with the same id already tagged Plane. Without one, path stays
     /// empty.
     /// </summary>
-    public void SetParameters(int id, string colorName ="", bool isLeaderr = false, Vector2? dest = null, int pop = 1)
+    public void SetParameters(int id, string colorName ="", bool isLeader = false, Vector2? dest = null, int pop = 1)
     {
         //used when plane is constructed to know if it has to follow or be followed
-        this.isLeader = isLeaderr; 
+        this.isLeader = isLeader; 
         this.id = id;
         
         if (isLeader)
@@ -114,13 +113,13 @@ public class Plane : MonoBehaviour,IColorable, IDamageable, IIdeable, ITypable
             idDestination = other.GetComponentInParent<Planet>().id;
             foreach (GameObject go in GameObject.FindGameObjectsWithTag("Planet"))
             {
-                Planet planetTest = go.GetComponent<Planet>();
-                if (planetTest != null)
+                Planet planet = go.GetComponent<Planet>();
+                if (planet != null)
                 {
                     // The plane's id doubles as the id of the planet it is launched from.
-                    if (planetTest.id == id)
+                    if (planet.id == id)
                     {
-                        parentPlanet = planetTest.GetComponent<Transform>();
+                        parentPlanet = planet.GetComponent<Transform>();
                     }
                 }
             }
@@ -172,18 +171,18 @@ public class Plane : MonoBehaviour,IColorable, IDamageable, IIdeable, ITypable
         {
             transform.RotateAround(transform.position,transform.forward,5f);
         }
-        // The waypoint only advances while another remains beyond it. With 4 waypoints, planet
+        // The waypoint only advances while another remains beyond it. With 4 waypoints, the index
         // stops at 3.
-        if (path.Count - (planet + 1) >= 1 )
+        if (path.Count - (waypoint + 1) >= 1 )
         {
-            if (planetPos == path[planet])
+            if (planetPos == path[waypoint])
             {
-                planet++;
+                waypoint++;
             }
 
             if (dir == "center")
             {
-                Vector3 vectorToTarget = new Vector3(path[planet].x,path[planet].y,0) - transform.position;
+                Vector3 vectorToTarget = new Vector3(path[waypoint].x,path[waypoint].y,0) - transform.position;
                 // Atan2 measures from +x, and the sprite faces transform.up, hence the -90. Slerp
                 // by deltaTime*3 turns gradually rather than snapping.
                 Quaternion q = Quaternion.AngleAxis(Mathf.Atan2(vectorToTarget.y, vectorToTarget.x) * Mathf.Rad2Deg - 90, Vector3.forward);
@@ -195,7 +194,7 @@ public class Plane : MonoBehaviour,IColorable, IDamageable, IIdeable, ITypable
     private void FixedUpdate()
     {
         // Runs on the physics step, so Time.deltaTime here is the fixed timestep.
-        lolUpdate();
+        Fly();
     }
 
     private void Update()
@@ -205,7 +204,7 @@ public class Plane : MonoBehaviour,IColorable, IDamageable, IIdeable, ITypable
 
     }
 
-    void lolUpdate()
+    void Fly()
     {
         bool hitLeft = false;
         bool hitRight = false;
@@ -243,7 +242,7 @@ public class Plane : MonoBehaviour,IColorable, IDamageable, IIdeable, ITypable
         }
 
         //Steer toward the current waypoint when no side ray hits
-        destination = path[planet];
+        destination = path[waypoint];
 
         if (!hitLeft && !hitRight)
         {
@@ -253,7 +252,7 @@ public class Plane : MonoBehaviour,IColorable, IDamageable, IIdeable, ITypable
         }
 
         // deactivate raycast for first planet
-        if (planet == 1)
+        if (waypoint == 1)
         {
             vectorToTarget = new Vector3(destination.x, destination.y, 0) - transform.position;
             Quaternion q = Quaternion.AngleAxis(Mathf.Atan2(vectorToTarget.y, vectorToTarget.x) * Mathf.Rad2Deg - 90, Vector3.forward);
