@@ -18,9 +18,9 @@ public class PlanetRenderer : MonoBehaviour
             coll.gameObject.GetComponent(typeof(IColorable)) as IColorable;
         var damageable =
             coll.gameObject.GetComponent(typeof(IDamageable)) as IDamageable;
-        var ideableabl =
+        var ideable =
             coll.gameObject.GetComponent(typeof(IIdeable)) as IIdeable;
 
-        Parent.OnEntered(typable, coloring, damageable, ideableabl);
+        Parent.OnEntered(typable, coloring, damageable, ideable);
     }
 }

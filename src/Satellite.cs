@@ -39,11 +39,11 @@ public class Satellite : MonoBehaviourPunCallbacks, IPunInstantiateMagicCallback
             (Planet.PlanetSize)instantiationData[2]
         );
 
-        foreach (var kappa in FindObjectsByType<Planet>(FindObjectsInactive.Exclude, FindObjectsSortMode.None))
+        foreach (var planet in FindObjectsByType<Planet>(FindObjectsInactive.Exclude, FindObjectsSortMode.None))
         {
-            if (kappa.id == Convert.ToInt16(instantiationData[3]))
+            if (planet.id == Convert.ToInt16(instantiationData[3]))
             {
-                kappa.allSatellites.Add(this);
+                planet.allSatellites.Add(this);
             }
         }
     }
