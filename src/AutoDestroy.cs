@@ -10,10 +10,10 @@ public class AutoDestroy : MonoBehaviour
     public bool isNetworked = false;
 
     private void Start() {
-        StartCoroutine(pasDidee());
+        StartCoroutine(DestroyLater());
     }
 
-    private IEnumerator pasDidee(){
+    private IEnumerator DestroyLater(){
         yield return new WaitForSeconds(3);
         if(PhotonNetwork.IsMasterClient && warning != null){
             PhotonNetwork.Destroy(warning.PV);

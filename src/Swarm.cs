@@ -17,10 +17,10 @@ public class Swarm : MonoBehaviour
         direction = (point - transform.position).normalized;
         Meteorite.direct = direction;
 
-        StartCoroutine(jsp());
+        StartCoroutine(DestroyLater());
     }
 
-    IEnumerator jsp()
+    IEnumerator DestroyLater()
     {
         yield return new WaitForSeconds(120);
         Destroy(gameObject);
