@@ -9,9 +9,9 @@ public class PlayerManager : MonoBehaviour
 {
     public GameObject splashText;
 
-    private bool theBool;
+    private bool isGameOver;
 
-    private float tmep;
+    private float elapsedTime;
     private string color;
 
     public Material[] colors;
@@ -24,8 +24,8 @@ public class PlayerManager : MonoBehaviour
     // Update is called once per frame
     private void Update()
     {
-        tmep += Time.deltaTime;
-        if (!theBool && tmep > 0.3f)
+        elapsedTime += Time.deltaTime;
+        if (!isGameOver && elapsedTime > 0.3f)
         {
             checkIfPlayerDead();
         }
@@ -58,20 +58,20 @@ public class PlayerManager : MonoBehaviour
         if (!theirPlanets)
         {
             splashText.GetComponent<TextMeshPro>().text = "You've won :D !";
-            StartCoroutine(lolUDed());
-            theBool = true;
+            StartCoroutine(ShowSplashText());
+            isGameOver = true;
         }
 
         if (!yourPlanet)
         {
             splashText.GetComponent<TextMeshPro>().text = "Maybe another time :(";
 
-            StartCoroutine(lolUDed());
-            theBool = true;
+            StartCoroutine(ShowSplashText());
+            isGameOver = true;
         }
     }
 
-    private IEnumerator lolUDed()
+    private IEnumerator ShowSplashText()
     {
         yield return new WaitForSeconds(1);
         color = OptionsSingleton.Instance.color;
