@@ -142,14 +142,14 @@ public class SwarmManager : Photon.Pun.MonoBehaviourPunCallbacks
         int count = Random.Range(numberOfMeteorite - 10, numberOfMeteorite + 10);
         for (int i = 0; i < count; i++)
         {
-            int size = Random.Range(40, 150);
-            int isPopping = Random.Range(0, 2);
+            int rotateSpeed = Random.Range(40, 150);
+            int rotateDirection = Random.Range(0, 2);
             float sizeMete = Random.Range(0.5f, 1.5f);
             int sprite = Random.Range(0, 3);
             float speed = Random.Range(30f, 60f);
             Vector2 randomPosition = Random.insideUnitCircle;
             int pop = (int)((Random.Range(minPop, maxPop) * sizeMete) / 2);
-            Photon.Pun.PhotonNetwork.InstantiateSceneObject("Meteorite", direct + randomPosition * 3, Quaternion.identity, 0, new object[] { size, isPopping, (point - direct).normalized, sizeMete, sprite, speed, pop });
+            Photon.Pun.PhotonNetwork.InstantiateSceneObject("Meteorite", direct + randomPosition * 3, Quaternion.identity, 0, new object[] { rotateSpeed, rotateDirection, (point - direct).normalized, sizeMete, sprite, speed, pop });
         }
     }
 
