@@ -83,7 +83,6 @@ public class Utils
     public static void SetPlayerToRandomColor()
     {
         List<string> planets = GetListFromString((string)PhotonNetwork.CurrentRoom.CustomProperties["planets"]);
-        string newString = GetStringFromList(planets);
         int count = planets.Count;
         // The integer Random.Range excludes its max, giving 0 to count-1. The room must hold at
         // least one free colour.
@@ -93,7 +92,7 @@ public class Utils
 
         planets.RemoveAt(index);
 
-        newString = GetStringFromList(planets);
+        string newString = GetStringFromList(planets);
         PhotonNetwork.CurrentRoom.SetCustomProperties(new ExitGames.Client.Photon.Hashtable() { { "planets", newString } });
     }
 }
